@@ -1,0 +1,4 @@
+public interface IHealable
+{
+    void TakeHeal(int healAmmount);
+}
