@@ -127,6 +127,7 @@ namespace UnityEngine
             foreach (Transform t in g.transform.Tree())
             {
                 t.gameObject.destroyed = true;
+                t.gameObject.components.ForEach(c => c.destroyed = true);
                 objects.Remove(t.gameObject);
             }
             g.transform.SetParent(null);

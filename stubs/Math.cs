@@ -33,7 +33,7 @@ public struct Vector2
         return next;
     }
 
-    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", x, y);
+    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", MathF.Round(x, 2) + 0f, MathF.Round(y, 2) + 0f);
 }
 
 public struct Vector3
