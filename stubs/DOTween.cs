@@ -53,14 +53,18 @@ public static class ShortcutExtensions
         });
     }
 
-    // Shakes `vibrato` times over the duration, dying down, and ends where it began.
+    static Dictionary<Transform, Vector3> shaking = new Dictionary<Transform, Vector3>();
+
+    // Shakes `vibrato` times over the duration, dying down, and ends where it began, also when shakes overlap.
     public static void DOShakePosition(this Transform target, float duration, float strength, int vibrato)
     {
-        Vector3 origin = target.localPosition;
+        Vector3 origin = shaking.TryGetValue(target, out Vector3 start) ? start : target.localPosition;
+        shaking[target] = origin;
         Tween.Start(target, duration, k =>
         {
             float turn = k * vibrato * 2 * MathF.PI;
             target.localPosition = origin + new Vector3(MathF.Cos(turn), MathF.Sin(turn * 1.7f)) * (strength * (1 - k));
+            if (k >= 1) shaking.Remove(target);
         });
     }
 
