@@ -164,12 +164,12 @@ public static class Arena
         T c = g.AddComponent<T>();
         for (int i = 0; i < fields.Length; i += 2)
         {
-            Type t = typeof(T);
-            while (t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+            FieldInfo field = null;
+            for (Type t = typeof(T); field == null; t = t.BaseType)
             {
-                t = t.BaseType;
+                field = t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
-            t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, fields[i + 1]);
+            field.SetValue(c, fields[i + 1]);
         }
         return c;
     }
