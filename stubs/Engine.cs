@@ -188,11 +188,17 @@ namespace UnityEngine.SceneManagement
         public int buildIndex;
     }
 
+    public enum LoadSceneMode
+    {
+        Single
+    }
+
     public static class SceneManager
     {
         // How each scene is built, as its scene file would hold it: the host registers them.
         public static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static int active;
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() => new Scene { buildIndex = active };
 
@@ -201,6 +207,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject g in Engine.objects.Where(g => g.transform.parent is null && !g.keep).ToArray()) Engine.Kill(g);
             active = sceneBuildIndex;
             Engine.Load(scenes[sceneBuildIndex]);
+            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
     }
 }

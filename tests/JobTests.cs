@@ -99,6 +99,18 @@ public class JobTests
     }
 
     [Fact]
+    public void PickUpWithAFullInventoryLeavesTheItem()
+    {
+        Inventory inventory = Object.FindFirstObjectByType<Inventory>();
+        for (int i = 0; i < 12; i++)
+        {
+            inventory.AddItem(ItemPrefabs.instance.GetInventorytemPrefab("Potion"));
+        }
+        PickUpSword();
+        Assert.NotNull(Get("Sword Pickup"));
+    }
+
+    [Fact]
     public void InventoryToggleBlocksAttack()
     {
         PickUpSword();
@@ -179,13 +191,14 @@ public class JobTests
     [Fact]
     public void ArrowHitsTheFirstEnemyOrGoesAfterSixSeconds()
     {
-        Do("click FightButton");
+        Do("click FightButton", "key d 0.5");
         Equip("Bow");
-        Do("aim 0 -3", "click", "wait 1");
+        Do("aim 2 -3", "click", "wait 1");
         Assert.True(Get("Arrow").transform.position.y < -6);
         Do("wait 5.2");
         Assert.Null(Get("Arrow"));
-        Do("key d 0.5", "key e");
+        Do("key e");
+        Assert.Equal("Sword", ItemIn("Slot0"));
         EnemyHealth enemy = EnemyWithin(3);
         Aim(enemy);
         Do("click", "wait 0.5");
@@ -218,6 +231,10 @@ public class JobTests
         EnemyWithin(1);
         Do("wait 2");
         Assert.True(Get<Slider>("Player Healthbar").value < 100);
+        Get<PlayerHealth>("Player").TakeHeal(1000);
+        Assert.Equal(100, Get<Slider>("Player Healthbar").value);
+        Get<PlayerHealth>("Player").TakeDamage(10);
+        Assert.Equal(90, Get<Slider>("Player Healthbar").value);
         for (int i = 0; i < 200 && Get("Player"); i++)
         {
             Do("wait 0.5");
@@ -295,6 +312,13 @@ public class JobTests
         Assert.Equal("Axe", ItemIn("Slot4"));
         Assert.Equal("Sword", ItemIn("WeaponSlot"));
         Assert.NotNull(Get("Sword"));
+        Get<PlayerHealth>("Player").TakeDamage(100);
+        Do("wait 1.1");
+        Assert.Equal("Axe", ItemIn("Slot4"));
+        Application.Quit();
+        Engine.Step();
+        Arena.Load();
+        Assert.Equal("Axe", ItemIn("Slot4"));
     }
 
     [Fact]

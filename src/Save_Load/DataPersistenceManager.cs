@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class DataPersistenceManager : MonoBehaviour
 {
@@ -33,6 +34,19 @@ public class DataPersistenceManager : MonoBehaviour
         dataHandler = new FileDataHandler(Application.persistentDataPath, FileName);
         datapersistenceObjects = FindAllDataPersistenceObjects();
         LoadGame();
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    //Una escena recargada trae objetos nuevos: los buscamos y les cargamos los datos.
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        datapersistenceObjects = FindAllDataPersistenceObjects();
+        LoadGame();
+    }
+
+    private void OnDisable()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     private List<IDataPersistence> FindAllDataPersistenceObjects()

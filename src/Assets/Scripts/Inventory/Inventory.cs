@@ -38,7 +38,7 @@ public class Inventory : MonoBehaviour
         removeButton.gameObject.SetActive(false);
     }
 
-    public void AddItem(GameObject item, int slotIndex = -1)
+    public bool AddItem(GameObject item, int slotIndex = -1)
     {
         bool noSlot = true;
 
@@ -52,7 +52,7 @@ public class Inventory : MonoBehaviour
                     slot.SetItem(InventoryItem);
 
                     noSlot = false;
-                    return;
+                    return true;
                 }
             }
         }
@@ -66,6 +66,7 @@ public class Inventory : MonoBehaviour
         {
             noSlot = true;
         }
+        return !noSlot;
     }
 
     public void SetSlotSelected(InventorySlot slotSelected)

@@ -21,9 +21,12 @@ public class PickableItem : MonoBehaviour, IInteractable
 
     public void Interact()
     {
+        if (!inventory.AddItem(ItemPrefabs.instance.GetInventorytemPrefab(itemInfo.itemName), -1))
+        {
+            return;
+        }
         SoundManager.instance.PlaySound(pickUpSound);
         Destroy(this.gameObject);
-        inventory.AddItem(ItemPrefabs.instance.GetInventorytemPrefab(itemInfo.itemName), -1);
         OnPickUp?.Invoke();
     }
 }

@@ -109,15 +109,15 @@ public class Player : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.TryGetComponent(out currentInteraction))
+        if(collision.TryGetComponent(out IInteractable interaction))
         {
-            
+            currentInteraction = interaction;
             PopUpManager.instance.ShowInteractText();
         }
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if(collision.TryGetComponent(out currentInteraction))
+        if(collision.TryGetComponent(out IInteractable interaction) && interaction == currentInteraction)
         {
             PopUpManager.instance.HideInteractText();
             currentInteraction = null;

@@ -20,7 +20,7 @@ public class PlayerHealth : MonoBehaviour,Idamageable,IHealable
     private AudioClip DeathSound;
 
     public static Action OnPlayerDeath;
-    private void Awake()
+    private void Start()
     {
         healthBar = GameObject.Find("Player Healthbar").GetComponent<HealthBar>();
         currentHealth = maxHealth;
@@ -55,6 +55,7 @@ public class PlayerHealth : MonoBehaviour,Idamageable,IHealable
 
     public void TakeHeal(int healAmmount)
     {
-        currentHealth += healAmmount;
+        currentHealth = Math.Min(currentHealth + healAmmount, maxHealth);
+        healthBar.SetCurrentHealth(currentHealth);
     }
 }
