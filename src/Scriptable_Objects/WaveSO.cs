@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-[CreateAssetMenu(fileName = "MiniWaveSO", menuName = "Scriptable Objects/MiniWaveSO")]
-public class MiniWaveSO : ScriptableObject
+[CreateAssetMenu(fileName = "WaveSO", menuName = "Scriptable Objects/WaveSO")]
+public class WaveSO : ScriptableObject
 {
-    public float timeBetweenEnemy;
-    public List<int> indexEnemies;
+    public List<GameObject> enemiesPrefab;
+    public List<MiniWaveSO> wavesToSpawn;
+    public GameObject waveReward;
 }
