@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of JOBS.md, each through the arena that the start builds and its typed commands.
+// Each of the game's jobs, played through the arena that the start builds and its typed commands.
 public class JobTests
 {
     public JobTests()
